@@ -176,6 +176,7 @@ public class GunSelection : MonoBehaviour
         if (result == ShowResult.Finished)
         {
             PlayerPrefs.SetInt("TotalReward", PlayerPrefs.GetInt("TotalReward") + 1000);
+            Totalscore = PlayerPrefs.GetInt("TotalReward");
         }
     }
 }

@@ -22,8 +22,7 @@ public class LevelSelection : MonoBehaviour
     {
         AudioListener.volume = 1f;
         totalunlockedlevels = PlayerPrefs.GetInt("levels", 1);
-        // "levels" defaults to 1, so level 0 is always open. locks must have at least that many
-        // entries.
+        // "levels" defaults to 1, so level 0 is always open.
         CheckLocked(totalunlockedlevels);
         LeanTween.move(levelPanals.GetComponent<RectTransform>(), Vector3.zero, 1.5f).setEase(LeanTweenType.easeSpring);
         ShowLevelstime();
@@ -74,7 +73,7 @@ public class LevelSelection : MonoBehaviour
 
     private void CheckLocked(int unlockedlevels)
     {
-        for (int i = 0; i < unlockedlevels; i++)
+        for (int i = 0; i < unlockedlevels && i < locks.Length; i++)
         {
             locks[i].gameObject.SetActive(false);
         }

@@ -63,7 +63,7 @@ public class parking : MonoBehaviour {
 
 	void Update () {
 		 if(this.transform.position.y < -6 && GameController.IsGameOver == false){
-			 GameObject.Find("Main Camera").GetComponent<GameController>().GameOverMessage(2);
+			 GameObject.Find("RCCMainCamera").GetComponent<GameController>().GameOverMessage(2);
 		}  
 		
 		DistanceCovered();
