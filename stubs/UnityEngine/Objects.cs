@@ -25,7 +25,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
-            if (obj is Component c) c.gameObject.components.Remove(c);
             if (obj is GameObject g)
             {
                 g.transform.parent = null;
@@ -153,12 +152,6 @@ namespace UnityEngine
     {
     }
 
-    public class WaitForSeconds
-    {
-        internal float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
     /// <summary>
     /// The host's hooks: BuildScene makes a scene's objects, Frame runs one frame and, at its end,
     /// the scene load that a script asked for; quit is set by Application.Quit.
@@ -170,7 +163,7 @@ namespace UnityEngine
         internal static bool loading;
         internal static int? sceneToLoad;
         internal static List<(MonoBehaviour owner, string method, float time)> invokes = new List<(MonoBehaviour, string, float)>();
-        static List<(MonoBehaviour owner, IEnumerator routine, float time)> routines = new List<(MonoBehaviour, IEnumerator, float)>();
+        static List<(MonoBehaviour owner, IEnumerator routine)> routines = new List<(MonoBehaviour, IEnumerator)>();
 
         internal static void Wake(Component component)
         {
@@ -192,7 +185,7 @@ namespace UnityEngine
             }
         }
 
-        // Runs a coroutine up to its next yield, then waits a frame, or the scaled seconds asked for.
+        // Runs a coroutine up to its next yield, then lets it wait for the next frame.
         internal static void Step(MonoBehaviour owner, IEnumerator routine)
         {
             try
@@ -204,8 +197,7 @@ namespace UnityEngine
                 Console.Error.WriteLine(e);
                 return;
             }
-            float wait = routine.Current is WaitForSeconds w ? w.seconds : 0;
-            routines.Add((owner, routine, Time.timeSinceLevelLoad + wait));
+            routines.Add((owner, routine));
         }
 
         // input is the player's part of the frame: it comes after Start and before Update, as the
@@ -227,7 +219,7 @@ namespace UnityEngine
                 invokes.Remove(invoke);
                 invoke.owner.Send(invoke.method);
             }
-            foreach (var routine in routines.Where(r => r.time <= Time.timeSinceLevelLoad).ToList())
+            foreach (var routine in routines.ToList())
             {
                 routines.Remove(routine);
                 if (routine.owner.gameObject.activeInHierarchy) Step(routine.owner, routine.routine);
