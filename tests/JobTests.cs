@@ -329,7 +329,7 @@ public class JobTests
         Assert.True(Shown("GameOverDialoge"));
         Assert.False(Find<RCC_CarControllerV3>().canControl);
         Play("drive 0 0 100");
-        Assert.Equal(new Vector3(0, -7, 0).y, GameObject.Find("Bus1").transform.position.y);
+        Assert.Equal(-7f, GameObject.Find("Bus1").transform.position.y);
     }
 
     [Fact]
