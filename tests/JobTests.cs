@@ -36,6 +36,9 @@ public class JobTests
     // Picks up and drops off the first two missions' passengers.
     static void DeliverTwo() => Play("drive 0 0 100 0", "wait 10", "drive 0 0 200", "wait 10", "drive 0 0 300", "wait 10", "drive 0 0 400", "wait 10");
 
+    // The last pick-up finds no free seat, so its stop ends empty and the drop-off ends the level.
+    static void FinishLastMission() => Play("drive 0 0 500", "wait 4", "drive 0 0 600", "wait 5");
+
     static void WaitFor(Func<bool> done)
     {
         for (int frame = 0; frame < 5000 && !done(); frame++) Host.Run("wait 0.05");
@@ -273,7 +276,7 @@ public class JobTests
         PlayerPrefs.SetInt("TotalReward", 100);
         StartLevel();
         DeliverTwo();
-        Play("drive 0 0 500", "wait 4", "drive 0 0 600", "wait 5");
+        FinishLastMission();
         Assert.True(Shown("GameOverDialoge"));
         Assert.Matches("^[0-9]+ Sec$", Text("TimeGameOver"));
         Assert.Equal("750", Text("ScoreGameOver"));
@@ -303,7 +306,7 @@ public class JobTests
         StartLevel(4);
         Assert.Equal(7, Scene);
         DeliverTwo();
-        Play("drive 0 0 500", "wait 4", "drive 0 0 600", "wait 5");
+        FinishLastMission();
         Assert.True(Shown("GameOverDialoge"));
         Assert.Equal(9, PlayerPrefs.GetInt("levels"));
         Assert.False(Shown("Nextbutton"));
