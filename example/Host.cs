@@ -68,15 +68,16 @@ public static class Host
     {
         Engine.Frame(FrameTime, () =>
         {
-            MonoBehaviour script = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(s => s.enabled && Button(s, name, arguments) != null);
-            if (script == null)
+            var button = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(s => s.enabled)
+                .Select(s => (script: s, method: Button(s, name, arguments))).FirstOrDefault(b => b.method != null);
+            if (button.method == null)
             {
                 Console.WriteLine("no button " + name);
                 return;
             }
             try
             {
-                Button(script, name, arguments).Invoke(script, arguments);
+                button.method.Invoke(button.script, arguments);
             }
             catch (TargetInvocationException e)
             {
