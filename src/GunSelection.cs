@@ -129,12 +129,12 @@ public class GunSelection : MonoBehaviour
     }
 
     /// <summary>
-    /// If the player can afford the bus and owns it, the level starts. If they can afford it but it
-    /// is locked, it is bought. Otherwise the no-cash panel opens.
+    /// If the player owns the bus, the level starts. If they can afford it but it is locked, it is
+    /// bought. Otherwise the no-cash panel opens.
     /// </summary>
     private void CheckLocked(int current)
     {
-        if (Totalscore >= gunPoints[current])
+        if (!IscurrentGunLocked || Totalscore >= gunPoints[current])
         {
             if (!IscurrentGunLocked)
             {

@@ -148,6 +148,9 @@ public class JobTests
         Assert.Equal("500", Text("Cash"));
         Assert.False(Shown("BusLock"));
         Assert.Equal(2, Scene);
+        // The owned bus starts the level even though the cash left is below its price.
+        Play("click SelectButton");
+        Assert.Equal(3, Scene);
     }
 
     [Fact]
