@@ -41,11 +41,11 @@ public class GunSelection : MonoBehaviour
         PlayerPrefs.SetInt("Car" + temp, 1);
         LeanTween.move(mainPanal.GetComponent<RectTransform>(), Vector3.zero, 0.7f).setOnComplete(() =>
         {
-            LeanTween.scale(mainPanal.GetComponent<RectTransform>(), new Vector3(1f, 1f, 1f), 0.6f).setEase(LeanTweenType.easeSpring);
+            LeanTween.scale(mainPanal.GetComponent<RectTransform>(), Vector3.one, 0.6f).setEase(LeanTweenType.easeSpring);
         });
-        LeanTween.move(misc.GetComponent<RectTransform>(), Vector3.zero, 0.7f).setOnComplete((object obj) =>
+        LeanTween.move(misc.GetComponent<RectTransform>(), Vector3.zero, 0.7f).setOnComplete(() =>
         {
-            LeanTween.scale(misc.GetComponent<RectTransform>(), new Vector3(1f, 1f, 1f), 0.6f).setEase(LeanTweenType.easeSpring);
+            LeanTween.scale(misc.GetComponent<RectTransform>(), Vector3.one, 0.6f).setEase(LeanTweenType.easeSpring);
         });
     }
 

@@ -23,8 +23,6 @@ public class LTDescr
 
     public LTDescr setOnComplete(Action onComplete) { this.onComplete = onComplete; return this; }
 
-    public LTDescr setOnComplete(Action<object> onComplete) { this.onComplete = () => onComplete(null); return this; }
-
     // Moves the value on by one frame; true once the last leg has ended.
     internal bool Tick(float deltaTime)
     {
