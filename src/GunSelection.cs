@@ -16,7 +16,6 @@ public class GunSelection : MonoBehaviour
     private int Totalscore;
     private int[] gunPoints;
     private float[,] carspecs;
-    private int temp;
     public AudioClip buttonClick;
     public Transform levellock;
     public Text carselectiontext;
@@ -28,7 +27,6 @@ public class GunSelection : MonoBehaviour
 
     private void Start()
     {
-        temp = 0;
         Time.timeScale = 1f;
         Totalscore = PlayerPrefs.GetInt("TotalReward");
         // Price per bus index; bus 0 is free. Cars.Length must not exceed this array's length.
@@ -38,7 +36,7 @@ public class GunSelection : MonoBehaviour
         IscurrentGunLocked = false;
         Currentindex = 0;
         // Bus 0 is marked as owned on every visit.
-        PlayerPrefs.SetInt("Car" + temp, 1);
+        PlayerPrefs.SetInt("Car" + Currentindex, 1);
         LeanTween.move(mainPanal.GetComponent<RectTransform>(), Vector3.zero, 0.7f).setOnComplete(() =>
         {
             LeanTween.scale(mainPanal.GetComponent<RectTransform>(), Vector3.one, 0.6f).setEase(LeanTweenType.easeSpring);
@@ -51,18 +49,18 @@ public class GunSelection : MonoBehaviour
 
     private void Update()
     {
-        carselectiontext.text = gunPoints[temp].ToString();
+        carselectiontext.text = gunPoints[Currentindex].ToString();
         totalcashyouhave.text = Totalscore.ToString();
         for (int i = 0; i < Specs.Length; i++)
         {
-            float targetFill = carspecs[i, temp];
+            float targetFill = carspecs[i, Currentindex];
             Image bar = Specs[i].transform.GetChild(0).GetComponent<Image>();
             // Eases each bar toward its target at a rate of about 2 per second rather than jumping
             // to it.
             bar.fillAmount = Mathf.Lerp(bar.fillAmount, targetFill, Time.deltaTime * 2f);
         }
         // Ownership is polled every frame, so a purchase clears the lock icon on the next frame.
-        if (PlayerPrefs.GetInt("Car" + temp) == 1)
+        if (PlayerPrefs.GetInt("Car" + Currentindex) == 1)
         {
             IscurrentGunLocked = false;
             // Written as index + 1 to match the "Bus" + Carname lookup in GameController.
@@ -89,8 +87,6 @@ public class GunSelection : MonoBehaviour
         }
         Cars[Currentindex].gameObject.SetActive(true);
         PlayerPrefs.SetString("Carname", (Currentindex + 1).ToString());
-        // Prices, specs and the lock check all read temp, so it must follow Currentindex.
-        temp = Currentindex;
     }
 
     public void LeftButtonClick()
@@ -107,13 +103,12 @@ public class GunSelection : MonoBehaviour
         }
         Cars[Currentindex].gameObject.SetActive(true);
         PlayerPrefs.SetString("Carname", (Currentindex + 1).ToString());
-        temp = Currentindex;
     }
 
     public void SelectButton()
     {
         GetComponent<AudioSource>().PlayOneShot(buttonClick);
-        CheckLocked(temp);
+        CheckLocked(Currentindex);
     }
 
     public void BackButton()
