@@ -12,9 +12,9 @@ public class GunSelection : MonoBehaviour
     public GameObject[] Cars;
     public GameObject[] Specs;
     private int Currentindex;
-    private bool IscurrentGunLocked;
+    private bool IscurrentBusLocked;
     private int Totalscore;
-    private int[] gunPoints;
+    private int[] busPrices;
     private float[,] carspecs;
     public AudioClip buttonClick;
     public Transform levellock;
@@ -30,10 +30,10 @@ public class GunSelection : MonoBehaviour
         Time.timeScale = 1f;
         Totalscore = PlayerPrefs.GetInt("TotalReward");
         // Price per bus index; bus 0 is free. Cars.Length must not exceed this array's length.
-        gunPoints = new int[] { 0, 5000, 800 };
+        busPrices = new int[] { 0, 5000, 800 };
         // Indexed [spec bar, bus]: 4 spec bars by 2 buses.
         carspecs = new float[,] { { 0.4f, 0.6f }, { 0.35f, 0.7f }, { 0.5f, 0.65f }, { 0.2f, 0.45f } };
-        IscurrentGunLocked = false;
+        IscurrentBusLocked = false;
         Currentindex = 0;
         // Bus 0 is marked as owned on every visit.
         PlayerPrefs.SetInt("Car" + Currentindex, 1);
@@ -49,7 +49,7 @@ public class GunSelection : MonoBehaviour
 
     private void Update()
     {
-        carselectiontext.text = gunPoints[Currentindex].ToString();
+        carselectiontext.text = busPrices[Currentindex].ToString();
         totalcashyouhave.text = Totalscore.ToString();
         for (int i = 0; i < Specs.Length; i++)
         {
@@ -62,15 +62,15 @@ public class GunSelection : MonoBehaviour
         // Ownership is polled every frame, so a purchase clears the lock icon on the next frame.
         if (PlayerPrefs.GetInt("Car" + Currentindex) == 1)
         {
-            IscurrentGunLocked = false;
+            IscurrentBusLocked = false;
             // Written as index + 1 to match the "Bus" + Carname lookup in GameController.
             PlayerPrefs.SetString("Carname", (Currentindex + 1).ToString());
         }
         else
         {
-            IscurrentGunLocked = true;
+            IscurrentBusLocked = true;
         }
-        levellock.gameObject.SetActive(IscurrentGunLocked);
+        levellock.gameObject.SetActive(IscurrentBusLocked);
     }
 
     public void RightButtonClicked()
@@ -129,9 +129,9 @@ public class GunSelection : MonoBehaviour
     /// </summary>
     private void CheckLocked(int current)
     {
-        if (!IscurrentGunLocked || Totalscore >= gunPoints[current])
+        if (!IscurrentBusLocked || Totalscore >= busPrices[current])
         {
-            if (!IscurrentGunLocked)
+            if (!IscurrentBusLocked)
             {
                 loading.gameObject.SetActive(true);
                 if (PlayerPrefs.GetInt("FTG") == 1)
@@ -147,7 +147,7 @@ public class GunSelection : MonoBehaviour
             {
                 // Deducts the price from the saved total, marks the bus as owned, and rereads the
                 // total for display.
-                PlayerPrefs.SetInt("TotalReward", PlayerPrefs.GetInt("TotalReward") - gunPoints[current]);
+                PlayerPrefs.SetInt("TotalReward", PlayerPrefs.GetInt("TotalReward") - busPrices[current]);
                 PlayerPrefs.SetInt("Car" + current, 1);
                 Totalscore = PlayerPrefs.GetInt("TotalReward");
             }
