@@ -6,7 +6,7 @@ using System;
 public class parking : MonoBehaviour {
 
 	public Passangers[] passanger;
-    public System.Collections.Generic.List<Workers> passangersOnbus; 
+    public List<Workers> passangersOnbus; 
 	public List<Transform> seatPosition;
 	public bool parked;
 	public GameObject Controls;
@@ -40,7 +40,7 @@ public class parking : MonoBehaviour {
 		parked = false;
 		rccar = GetComponent<RCC_CarControllerV3>();
 		rcCamera = GameObject.Find("RCCMainCamera").GetComponent<RCC_Camera>();
-		rcdash = FindObjectOfType(typeof(RCC_UIDashboardDisplay)) as RCC_UIDashboardDisplay;
+		rcdash = FindObjectOfType<RCC_UIDashboardDisplay>();
 	
 	}
 	
@@ -179,11 +179,10 @@ public class parking : MonoBehaviour {
 		for (int i = 0; i < 2; i++) {
 				currentSeats.Add(seatPosition[i]);
 		}
-		int a =0;
 		
 		// Strips the two boarded seats off the head of the free-seat list. With [s0,s1,s2] it
 		// removes s0, then s1, then stops because s2 is not s0, leaving [s2].
-		for (int i = 0 ; seatPosition[a] == currentSeats[i] ;) {
+		for (int i = 0 ; seatPosition[0] == currentSeats[i] ;) {
 			
 			seatPosition.Remove(currentSeats[i]);
 			// With exactly two free seats the list empties, and breaking here avoids indexing an
@@ -238,7 +237,7 @@ public class parking : MonoBehaviour {
 		// was missed, otherwise 1.
 		if(missioncounter > passanger.Length -1 ){
 			// score calculation
-			GameController controller = ( FindObjectOfType(typeof(GameController)) as GameController );
+			GameController controller = FindObjectOfType<GameController>();
 			controller.ScoreCalculator();
 			GameObject.Find("RCCMainCamera").GetComponent<GameController>().GameOverMessage( skippedPassangers > 0 ? 2 : 1 );
 			
@@ -251,7 +250,7 @@ public class parking : MonoBehaviour {
 				return;
 			}
 			// score calculation
-			GameController controller = ( FindObjectOfType(typeof(GameController)) as GameController );
+			GameController controller = FindObjectOfType<GameController>();
 			controller.ScoreCalculator();
 		}
 	}
