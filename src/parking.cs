@@ -29,7 +29,7 @@ public class parking : MonoBehaviour {
 
 	Vector3 startpos;
 	bool passangersskipped;
-	PassangerTimer passagnertimer;
+	PassangerTimer passangerTimer;
 	GameObject ptimer;
 	ChassisEffect chassisEffect;
 	
@@ -56,7 +56,7 @@ public class parking : MonoBehaviour {
 		currentStation = passanger[missioncounter].pickpoint.gameObject;
 			
 		ptimer  = 	new GameObject("PassangerTimer");
-		passagnertimer = ptimer.AddComponent<PassangerTimer>();
+		passangerTimer = ptimer.AddComponent<PassangerTimer>();
 		
 		chassisEffect = GetComponentInChildren<ChassisEffect>();
 	}
@@ -106,7 +106,7 @@ public class parking : MonoBehaviour {
 				 passangersOnbus.Clear();
 				 // Resetting clears isStarted, so the countdown can no longer report a missed
 				 // drop-off once the bus has arrived.
-				 passagnertimer.reset();
+				 passangerTimer.reset();
 				break;
 			case "Pick":
 			if(seatPosition.Count < 2){
@@ -151,11 +151,11 @@ public class parking : MonoBehaviour {
 				currentStation = passanger[missioncounter].dropPoint.gameObject;
 				currentStation.gameObject.SetActive(true);
 				
-				passagnertimer.SetTimeDuration(passanger[missioncounter].dropTime);
+				passangerTimer.SetTimeDuration(passanger[missioncounter].dropTime);
 				
-				passagnertimer.StartTimer();
+				passangerTimer.StartTimer();
 				
-				passagnertimer._Parking = this;
+				passangerTimer._Parking = this;
 			}else{
 				GameOver_Decision();
 			}
