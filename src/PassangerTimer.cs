@@ -17,10 +17,10 @@ public class PassangerTimer : MonoBehaviour
   bool isPaused;
   
   float timeDelay;
-  float totattime;
+  float totalTime;
 
 
-  GameObject TimerDispaly;
+  GameObject TimerDisplay;
 
 	public void reset(){
 		isStarted = false;
@@ -30,7 +30,7 @@ public class PassangerTimer : MonoBehaviour
 	  
 		start = Time.timeSinceLevelLoad;
 		startTime = 0;
-		TimerDispaly.GetComponent<Text>().text = "00";
+		TimerDisplay.GetComponent<Text>().text = "00";
 	}
 
 	public void StartTimer()
@@ -43,9 +43,8 @@ public class PassangerTimer : MonoBehaviour
 	}
 	
 	void Start(){
-	  TimerDispaly = GameObject.Find("PTimer");
+	  TimerDisplay = GameObject.Find("PTimer");
 	}
-	float temp;
 	/// <summary>
 	/// Once Toggle fires, isStarted is cleared, so PassangersMissed is called only once per
 	/// countdown.
@@ -54,7 +53,7 @@ public class PassangerTimer : MonoBehaviour
 		if(isStarted){
 		// Shows the rounded remaining time, so 30 seconds total with 12.6 seconds elapsed shows
 		// 17.
-		TimerDispaly.GetComponent<Text>().text = (Mathf.RoundToInt(totattime) - Mathf.RoundToInt((float)seconds)).ToString();
+		TimerDisplay.GetComponent<Text>().text = (Mathf.RoundToInt(totalTime) - Mathf.RoundToInt((float)seconds)).ToString();
 		}
 		if(Toggle() && GameController.IsGameOver == false && isStarted ){
 			_Parking.PassangersMissed();
@@ -78,7 +77,7 @@ public class PassangerTimer : MonoBehaviour
   
 	public void SetTimeDuration(float t){
 		timeDelay = t;
-		totattime = t;
+		totalTime = t;
 	}
   
 	public void Increment(float t)
