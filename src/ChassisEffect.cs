@@ -3,7 +3,7 @@ using UnityEngine;
 public class ChassisEffect : MonoBehaviour
 {
     private float speed = 15f;
-    private float angularalimit = 2f;
+    private float angularLimit = 2f;
 
     private void Start()
     {
@@ -19,6 +19,6 @@ public class ChassisEffect : MonoBehaviour
     /// </summary>
     public void ShowEffect()
     {
-        LeanTween.rotateLocal(gameObject, new Vector3(0f, 2f, 0f), 0.15f).setLoopPingPong(3);
+        LeanTween.rotateLocal(gameObject, new Vector3(0f, angularLimit, 0f), 0.15f).setLoopPingPong(3);
     }
 }
